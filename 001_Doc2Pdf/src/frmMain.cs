@@ -7,11 +7,8 @@ using Microsoft.Office.Interop.Word;
 using Word = Microsoft.Office.Interop.Word;
 
 using unoidl.com.sun.star.beans;
-using unoidl.com.sun.star.connection;
-using unoidl.com.sun.star.bridge;
 using unoidl.com.sun.star.lang;
 using unoidl.com.sun.star.frame;
-using unoidl.com.sun.star.document;
 using uno.util;
 
 namespace Doc2Pdf

@@ -105,6 +105,7 @@ public class ProgramTests : IClassFixture<SampleDocument>
         Assert.Contains("Dokument byl odeslán na virtuální tiskárnu.", printed[0]);
         string printedPdf = Directory.GetFiles(folder).Except(before).Single();
         AssertPdf(printedPdf);
+        File.Delete(printedPdf);
     }
 
     [Fact]

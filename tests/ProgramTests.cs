@@ -69,11 +69,14 @@ public class ProgramTests : IClassFixture<SampleDocument>
         Assert.Equal("%PDF", File.ReadAllText(file).Substring(0, 4));
     }
 
-    [Fact]
-    public void WordWritesThePdfAtTheTarget()
+    // W converts with Word, O (in either case) with OpenOffice.
+    [Theory]
+    [InlineData("W", "word.pdf")]
+    [InlineData("o", "openoffice.pdf")]
+    public void ConversionWritesThePdfAtTheTarget(string conversion, string target)
     {
-        string pdf = Path.Combine(sample.Folder, "word.pdf");
-        string[] printed = Run("W", sample.Docx, pdf);
+        string pdf = Path.Combine(sample.Folder, target);
+        string[] printed = Run(conversion, sample.Docx, pdf);
         Assert.Contains("PDF soubor byl uložen.", printed[0]);
         AssertPdf(pdf);
     }
@@ -85,15 +88,6 @@ public class ProgramTests : IClassFixture<SampleDocument>
         string[] printed = Run("W", Path.Combine(sample.Folder, "chybi.docx"), pdf);
         Assert.StartsWith("Během ukládání PDF došlo k chybě!", printed[1]);
         Assert.False(File.Exists(pdf));
-    }
-
-    [Fact]
-    public void OpenOfficeWritesThePdfAtTheTarget()
-    {
-        string pdf = Path.Combine(sample.Folder, "openoffice.pdf");
-        string[] printed = Run("o", sample.Docx, pdf);
-        Assert.Contains("PDF soubor byl uložen.", printed[0]);
-        AssertPdf(pdf);
     }
 
     [Fact]

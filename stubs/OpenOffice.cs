@@ -78,10 +78,11 @@ namespace uno.util
             this.path = path;
         }
 
-        // The URLs are "file:///" and the path with '/', so "file:////tmp/a.docx" is "/tmp/a.docx".
+        // A file URL's path is the file's: "file:///a.docx" is "/a.docx", and "file:////tmp/a.docx"
+        // is "//tmp/a.docx", which is "/tmp/a.docx" in full.
         internal static string PathOf(string url)
         {
-            return url.Substring("file:///".Length);
+            return Path.GetFullPath(url.Substring("file://".Length));
         }
 
         public void storeToURL(string url, unoidl.com.sun.star.beans.PropertyValue[] arguments)

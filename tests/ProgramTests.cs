@@ -81,6 +81,25 @@ public class ProgramTests : IClassFixture<SampleDocument>
         AssertPdf(pdf);
     }
 
+    // OpenOffice takes URLs: relative paths are taken from the working folder.
+    [Fact]
+    public void OpenOfficeConvertsRelativePaths()
+    {
+        string folder = Directory.GetCurrentDirectory();
+        Directory.SetCurrentDirectory(sample.Folder);
+        string[] printed;
+        try
+        {
+            printed = Run("O", "dokument.docx", "relativni.pdf");
+        }
+        finally
+        {
+            Directory.SetCurrentDirectory(folder);
+        }
+        Assert.Contains("PDF soubor byl uložen.", printed[0]);
+        AssertPdf(Path.Combine(sample.Folder, "relativni.pdf"));
+    }
+
     [Fact]
     public void MissingSourceReportsTheErrorAndWritesNoPdf()
     {
@@ -95,8 +114,12 @@ public class ProgramTests : IClassFixture<SampleDocument>
     {
         string folder = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
         string[] before = Directory.Exists(folder) ? Directory.GetFiles(folder) : new string[0];
+        // A file named like the printer in the working folder is no target: it stays.
+        File.WriteAllText("PDF", "soubor");
         string[] printed = Run("P", sample.Docx, "PDF");
         Assert.Contains("Dokument byl odeslán na virtuální tiskárnu.", printed[0]);
+        Assert.Equal("soubor", File.ReadAllText("PDF"));
+        File.Delete("PDF");
         string printedPdf = Directory.GetFiles(folder).Except(before).Single();
         AssertPdf(printedPdf);
         File.Delete(printedPdf);
@@ -105,7 +128,8 @@ public class ProgramTests : IClassFixture<SampleDocument>
     [Fact]
     public void SigningIsRefusedByTheLicenceAndLeavesTheUnsignedPdf()
     {
-        string pdf = Path.ChangeExtension(sample.Docx, "pdf");
+        // The target, not a PDF named like the source, is signed.
+        string pdf = Path.Combine(sample.Folder, "podepsat.pdf");
         string[] printed = Run("W", sample.Docx, pdf, "certifikat.pfx", "heslo");
         Assert.Contains("PDF soubor byl uložen.", printed[0]);
         Assert.StartsWith("Během podepisování PDF došlo k chybě!", printed[1]);

@@ -90,8 +90,9 @@ namespace Doc2Pdf
                 //    while OpenOffice CLI 2.x uses com.sun.star as well as new namespaces "uno" and 
                 //    "unoidl.com.sun.star" (where all OpenOffice.org interfaces start their namespace 
                 //    with "unoidl.com.sun.star") which are required for UNO functionality.
-                string inputUrl = "file:///" + odtFile.Replace('\\', '/');
-                string outputUrl = "file:///" + pdfFile.Replace('\\', '/');
+                // A URL has no working folder, so relative paths are made full first.
+                string inputUrl = "file:///" + Path.GetFullPath(odtFile).Replace('\\', '/');
+                string outputUrl = "file:///" + Path.GetFullPath(pdfFile).Replace('\\', '/');
 
                 unoidl.com.sun.star.uno.XComponentContext context = Bootstrap.bootstrap();
                 XMultiServiceFactory serviceManager = (XMultiServiceFactory)context.getServiceManager();
@@ -420,8 +421,9 @@ namespace Doc2Pdf
             try 
             {
                 // Any old target is removed first, so the File.Exists checks below report only
-                // this run's output.
-                File.Delete(targetStr);
+                // this run's output. In printer mode the target is the printer's name, not a file.
+                if (Char.ToUpper(conversionType) != 'P')
+                    File.Delete(targetStr);
 
                 switch (Char.ToUpper(conversionType))
                 {
@@ -462,7 +464,9 @@ namespace Doc2Pdf
             {
                 try 
                 {
-                    PDFPodpis(Path.ChangeExtension(sourceFile, "pdf"), certifFile, certifPassword);
+                    // Word and OpenOffice write the PDF at the target; otherwise it is the source's PDF.
+                    PDFPodpis((Char.ToUpper(conversionType) == 'W' || Char.ToUpper(conversionType) == 'O') ? targetStr : Path.ChangeExtension(sourceFile, "pdf"),
+                        certifFile, certifPassword);
                 }
                 catch (Exception ex)
                 {

@@ -115,9 +115,9 @@ internal sealed partial class Inflate
                 this.input.DiscardBits();
                 int length = this.input.khj(16);
                 int complement = this.input.khj(16);
-                // Every bit set in the length must be clear in the complement; otherwise the
-                // header is corrupt.
-                if ((length & ~complement) != length)
+                // The complement must be the length's one's complement; otherwise the header is
+                // corrupt.
+                if ((length ^ 0xFFFF) != complement)
                 {
                     throw new InvalidOperationException();
                 }
@@ -184,6 +184,11 @@ internal sealed partial class Inflate
                         this.matchDistance = distance;
                         this.matchLength = length;
                         this.khc(buffer, ref offset, ref count);
+                    }
+                    else
+                    {
+                        // Literal/length symbols 286 and 287 are not defined.
+                        throw new InvalidOperationException();
                     }
                 }
             }

@@ -84,8 +84,8 @@ internal sealed partial class Inflate
             this.blockStart = this.input.Position;
             // In the deflate header the first bit marks the last block and the next two give the
             // block type: 0 stored, 1 fixed codes, 2 dynamic codes; type 3 is rejected.
-            this.finalBlock = (this.input.khj(1) > 0);
-            this.blockType = this.input.khj(2);
+            this.finalBlock = (this.input.ReadBits(1) > 0);
+            this.blockType = this.input.ReadBits(2);
             if (this.blockType != 0)
             {
                 if (this.blockType != 1)
@@ -98,13 +98,13 @@ internal sealed partial class Inflate
                     CodeLengthEntry[] distances;
                     this.ReadDynamicTables(this.input, out literalLengths, out distances);
                     this.storedRemaining = 0;
-                    this.table = DeflateTables.kgb(literalLengths, distances);
+                    this.table = DeflateTables.CreateTable(literalLengths, distances);
                     this.endOfBlock = false;
                 }
                 else
                 {
                     this.storedRemaining = 0;
-                    this.table = DeflateTables.kfv;
+                    this.table = DeflateTables.FixedCodes;
                     this.endOfBlock = false;
                 }
             }
@@ -113,8 +113,8 @@ internal sealed partial class Inflate
                 // Stored blocks start on a byte boundary, so leftover bits in the current byte are
                 // dropped before the 16-bit length and its complement are read.
                 this.input.DiscardBits();
-                int length = this.input.khj(16);
-                int complement = this.input.khj(16);
+                int length = this.input.ReadBits(16);
+                int complement = this.input.ReadBits(16);
                 // The complement must be the length's one's complement; otherwise the header is
                 // corrupt.
                 if ((length ^ 0xFFFF) != complement)
@@ -140,7 +140,7 @@ internal sealed partial class Inflate
                 if (this.storedRemaining > 0)
                 {
                     int chunk = Math.Min(count, this.storedRemaining);
-                    this.input.khj(buffer, offset, chunk);
+                    this.input.ReadBytes(buffer, offset, chunk);
                     count -= chunk;
                     // Stored bytes also go into the history window, since a later compressed block
                     // may refer back into them.
@@ -155,11 +155,11 @@ internal sealed partial class Inflate
                 // between calls; it has to be finished before any new symbol is decoded.
                 if (this.matchLength > 0)
                 {
-                    this.khc(buffer, ref offset, ref count);
+                    this.CopyMatch(buffer, ref offset, ref count);
                 }
                 while (count > 0)
                 {
-                    int symbol = DecodeSymbol(this.input, this.table.kgn);
+                    int symbol = DecodeSymbol(this.input, this.table.literals);
                     this.endOfBlock = (symbol == 256);
                     if (this.endOfBlock)
                     {
@@ -168,13 +168,13 @@ internal sealed partial class Inflate
                     if (symbol < 256)
                     {
                         buffer[offset++] = (byte)symbol;
-                        this.window.kho((byte)symbol);
+                        this.window.WriteByte((byte)symbol);
                         count--;
                     }
                     else if (symbol <= 285)
                     {
                         int length = ReadLength(this.input, symbol);
-                        int distance = ReadDistance(this.input, this.table.kgo);
+                        int distance = ReadDistance(this.input, this.table.distances);
                         // A back reference may not reach further back than the total output
                         // produced so far.
                         if (distance > this.window.totalWritten)
@@ -183,7 +183,7 @@ internal sealed partial class Inflate
                         }
                         this.matchDistance = distance;
                         this.matchLength = length;
-                        this.khc(buffer, ref offset, ref count);
+                        this.CopyMatch(buffer, ref offset, ref count);
                     }
                     else
                     {
@@ -224,27 +224,27 @@ internal sealed partial class Inflate
         {
             // Walks one bit at a time until a leaf; a null node means the bits form no code in the
             // tree, which is treated as corrupt input.
-            while (node != null && !node.kgj)
+            while (node != null && !node.isLeaf)
             {
-                node = (input.khj(1) > 0) ? node.kgm : node.kgl;
+                node = (input.ReadBits(1) > 0) ? node.one : node.zero;
             }
             if (node == null)
             {
                 throw new InvalidOperationException();
             }
-            return node.kgk;
+            return node.symbol;
         }
 
         private static int ReadLength(BitInput input, int symbol)
         {
             int baseLength;
             int extraBits;
-            DeflateTables.kgb(symbol, out baseLength, out extraBits);
+            DeflateTables.GetLengthBase(symbol, out baseLength, out extraBits);
             if (extraBits <= 0)
             {
                 return baseLength;
             }
-            return baseLength + input.khj(extraBits);
+            return baseLength + input.ReadBits(extraBits);
         }
 
         private static int ReadDistance(BitInput input, HuffmanNode node)
@@ -255,11 +255,11 @@ internal sealed partial class Inflate
             {
                 throw new InvalidOperationException();
             }
-            int distance = DeflateTables.kfz[symbol];
+            int distance = DeflateTables.DistanceBase[symbol];
             int extraBits;
-            if ((extraBits = DeflateTables.kga[symbol]) > 0)
+            if ((extraBits = DeflateTables.DistanceExtraBits[symbol]) > 0)
             {
-                distance += input.khj(extraBits);
+                distance += input.ReadBits(extraBits);
             }
             return distance;
         }
@@ -268,23 +268,23 @@ internal sealed partial class Inflate
         {
             // HLIT, HDIST and HCLEN are stored minus their minimum, so 257..288, 1..32 and 4..19
             // are the ranges read; literal counts above 286 are refused.
-            int literalCount = input.khj(5) + 257;
-            int distanceCount = input.khj(5) + 1;
-            int codeLengthCount = input.khj(4) + 4;
+            int literalCount = input.ReadBits(5) + 257;
+            int distanceCount = input.ReadBits(5) + 1;
+            int codeLengthCount = input.ReadBits(4) + 4;
             if (literalCount > 286)
             {
                 throw new InvalidOperationException();
             }
-            int[] order = DeflateTables.kfw;
+            int[] order = DeflateTables.CodeLengthOrder;
             int[] codeLengthLengths = new int[19];
             // Code-length code lengths arrive in a fixed permuted order; entries not sent stay
             // zero.
             for (int i = 0; i < codeLengthCount; i++)
             {
-                codeLengthLengths[order[i]] = input.khj(3);
+                codeLengthLengths[order[i]] = input.ReadBits(3);
             }
-            CodeLengthEntry[] codeLengthEntries = DeflateTables.kgb(codeLengthLengths);
-            HuffmanNode codeLengthTree = DeflateTables.kyz(codeLengthEntries);
+            CodeLengthEntry[] codeLengthEntries = DeflateTables.CreateEntries(codeLengthLengths);
+            HuffmanNode codeLengthTree = DeflateTables.BuildTree(codeLengthEntries);
             int index = 0;
             // Literal/length and distance lengths are read as one run because repeat codes may
             // cross from one table into the other.
@@ -292,15 +292,15 @@ internal sealed partial class Inflate
             literalLengths = new CodeLengthEntry[literalCount];
             for (; index < literalCount; index++)
             {
-                literalLengths[index].kgi = lengths[index];
+                literalLengths[index].length = lengths[index];
             }
-            DeflateTables.kgb(literalLengths);
+            DeflateTables.AssignCodes(literalLengths);
             distances = new CodeLengthEntry[distanceCount];
             for (int j = 0; j < distanceCount; j++)
             {
-                distances[j].kgi = lengths[j + literalCount];
+                distances[j].length = lengths[j + literalCount];
             }
-            DeflateTables.kgb(distances);
+            DeflateTables.AssignCodes(distances);
         }
 
         private static int[] ReadCodeLengths(BitInput input, HuffmanNode node, int count)
@@ -317,7 +317,7 @@ internal sealed partial class Inflate
                 {
                     // Code 16 repeats the previous length 3 to 6 times; the loop's own increment
                     // supplies the final step, hence repeat - 1.
-                    int repeat = input.khj(2) + 3;
+                    int repeat = input.ReadBits(2) + 3;
                     if (repeat + i > array.Length)
                     {
                         throw new InvalidOperationException();
@@ -332,7 +332,7 @@ internal sealed partial class Inflate
                 {
                     // Codes 17 (3 to 10) and 18 (11 to 138) emit zero lengths; nothing is written
                     // because the new array already holds zeros, only the index advances.
-                    int zeros = input.khj(3) + 3;
+                    int zeros = input.ReadBits(3) + 3;
                     if (zeros + i > array.Length)
                     {
                         throw new InvalidOperationException();
@@ -345,7 +345,7 @@ internal sealed partial class Inflate
                     {
                         throw new InvalidOperationException();
                     }
-                    int zeros = input.khj(7) + 11;
+                    int zeros = input.ReadBits(7) + 11;
                     if (zeros + i > array.Length)
                     {
                         throw new InvalidOperationException();

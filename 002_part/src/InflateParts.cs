@@ -8,7 +8,7 @@ internal sealed partial class Inflate
         /// Copies the pending match (matchLength bytes from matchDistance back) into the caller's
         /// buffer and into the window, as far as count allows; the rest waits for the next call.
         /// </summary>
-        private void khc(byte[] buffer, ref int offset, ref int count)
+        private void CopyMatch(byte[] buffer, ref int offset, ref int count)
         {
             while (this.matchLength > 0 && count > 0)
             {
@@ -30,7 +30,7 @@ internal sealed partial class Inflate
         /// <summary>
         /// Reads count bits (at most 16), least significant first, loading one byte at a time.
         /// </summary>
-        internal int khj(int count)
+        internal int ReadBits(int count)
         {
             while (this.bufferEnd - this.bufferStart < count)
             {
@@ -56,7 +56,7 @@ internal sealed partial class Inflate
         /// Reads count whole bytes straight from the stream; stored blocks call it after
         /// DiscardBits, when no bits are left in the buffer.
         /// </summary>
-        internal void khj(byte[] buffer, int offset, int count)
+        internal void ReadBytes(byte[] buffer, int offset, int count)
         {
             this.Position += (long)count * 8;
             while (count > 0)
@@ -74,7 +74,7 @@ internal sealed partial class Inflate
 
     private sealed partial class OutputWindow
     {
-        internal void kho(byte value)
+        internal void WriteByte(byte value)
         {
             this.totalWritten++;
             this.buffer[this.position++] = value;
@@ -87,47 +87,47 @@ internal sealed partial class Inflate
 
     private sealed class HuffmanNode
     {
-        internal bool kgj;
-        internal int kgk;
-        internal HuffmanNode kgl;
-        internal HuffmanNode kgm;
+        internal bool isLeaf;
+        internal int symbol;
+        internal HuffmanNode zero;
+        internal HuffmanNode one;
     }
 
     private sealed class HuffmanTable
     {
-        internal HuffmanNode kgn;
-        internal HuffmanNode kgo;
+        internal HuffmanNode literals;
+        internal HuffmanNode distances;
     }
 
     private struct CodeLengthEntry
     {
-        internal int kgi;
+        internal int length;
         internal int code;
     }
 
     private static class DeflateTables
     {
-        internal static readonly int[] kfw = { 16, 17, 18, 0, 8, 7, 9, 6, 10, 5, 11, 4, 12, 3, 13, 2, 14, 1, 15 };
+        internal static readonly int[] CodeLengthOrder = { 16, 17, 18, 0, 8, 7, 9, 6, 10, 5, 11, 4, 12, 3, 13, 2, 14, 1, 15 };
 
-        internal static readonly int[] kfz =
+        internal static readonly int[] DistanceBase =
         {
             1, 2, 3, 4, 5, 7, 9, 13, 17, 25, 33, 49, 65, 97, 129, 193, 257, 385, 513, 769,
             1025, 1537, 2049, 3073, 4097, 6145, 8193, 12289, 16385, 24577
         };
 
-        internal static readonly int[] kga =
+        internal static readonly int[] DistanceExtraBits =
         {
             0, 0, 0, 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 7, 8, 8,
             9, 9, 10, 10, 11, 11, 12, 12, 13, 13
         };
 
-        internal static readonly HuffmanTable kfv = FixedTable();
+        internal static readonly HuffmanTable FixedCodes = FixedTable();
 
         /// <summary>
         /// Base length and extra bits of length symbols 257 to 285 (RFC 1951, 3.2.5): 257-264 have
         /// no extra bits, then every four symbols add one, and 285 is 258 on its own.
         /// </summary>
-        internal static void kgb(int symbol, out int baseLength, out int extraBits)
+        internal static void GetLengthBase(int symbol, out int baseLength, out int extraBits)
         {
             if (symbol < 265)
             {
@@ -149,12 +149,12 @@ internal sealed partial class Inflate
         /// <summary>
         /// Gives the entries their canonical codes in place (RFC 1951, 3.2.2).
         /// </summary>
-        internal static void kgb(CodeLengthEntry[] entries)
+        internal static void AssignCodes(CodeLengthEntry[] entries)
         {
             int[] lengthCount = new int[16];
             foreach (CodeLengthEntry entry in entries)
             {
-                lengthCount[entry.kgi]++;
+                lengthCount[entry.length]++;
             }
             lengthCount[0] = 0;
             int[] nextCode = new int[16];
@@ -166,29 +166,29 @@ internal sealed partial class Inflate
             }
             for (int i = 0; i < entries.Length; i++)
             {
-                if (entries[i].kgi != 0)
+                if (entries[i].length != 0)
                 {
-                    entries[i].code = nextCode[entries[i].kgi]++;
+                    entries[i].code = nextCode[entries[i].length]++;
                 }
             }
         }
 
-        internal static CodeLengthEntry[] kgb(int[] lengths)
+        internal static CodeLengthEntry[] CreateEntries(int[] lengths)
         {
             CodeLengthEntry[] entries = new CodeLengthEntry[lengths.Length];
             for (int i = 0; i < lengths.Length; i++)
             {
-                entries[i].kgi = lengths[i];
+                entries[i].length = lengths[i];
             }
-            kgb(entries);
+            AssignCodes(entries);
             return entries;
         }
 
-        internal static HuffmanTable kgb(CodeLengthEntry[] literalLengths, CodeLengthEntry[] distances)
+        internal static HuffmanTable CreateTable(CodeLengthEntry[] literalLengths, CodeLengthEntry[] distances)
         {
             HuffmanTable table = new HuffmanTable();
-            table.kgn = kyz(literalLengths);
-            table.kgo = kyz(distances);
+            table.literals = BuildTree(literalLengths);
+            table.distances = BuildTree(distances);
             return table;
         }
 
@@ -196,27 +196,27 @@ internal sealed partial class Inflate
         /// Builds the tree of the entries' codes, each walked from its most significant bit; the
         /// leaf's symbol is the entry's index, and entries of length 0 have no code.
         /// </summary>
-        internal static HuffmanNode kyz(CodeLengthEntry[] entries)
+        internal static HuffmanNode BuildTree(CodeLengthEntry[] entries)
         {
             HuffmanNode root = new HuffmanNode();
             for (int symbol = 0; symbol < entries.Length; symbol++)
             {
                 HuffmanNode node = root;
-                for (int bit = entries[symbol].kgi - 1; bit >= 0; bit--)
+                for (int bit = entries[symbol].length - 1; bit >= 0; bit--)
                 {
                     if (((entries[symbol].code >> bit) & 1) > 0)
                     {
-                        node = node.kgm ?? (node.kgm = new HuffmanNode());
+                        node = node.one ?? (node.one = new HuffmanNode());
                     }
                     else
                     {
-                        node = node.kgl ?? (node.kgl = new HuffmanNode());
+                        node = node.zero ?? (node.zero = new HuffmanNode());
                     }
                 }
                 if (node != root)
                 {
-                    node.kgj = true;
-                    node.kgk = symbol;
+                    node.isLeaf = true;
+                    node.symbol = symbol;
                 }
             }
             return root;
@@ -238,7 +238,7 @@ internal sealed partial class Inflate
             {
                 distances[i] = 5;
             }
-            return kgb(kgb(literals), kgb(distances));
+            return CreateTable(CreateEntries(literals), CreateEntries(distances));
         }
     }
 }

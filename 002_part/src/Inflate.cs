@@ -198,10 +198,10 @@ internal sealed partial class Inflate
 
         public bool Skip(int count)
         {
-            byte[] array = new byte[1024];
+            byte[] buffer = new byte[1024];
             while (count > 0)
             {
-                int read = this.ReadDecoded(array, 0, Math.Min(1024, count));
+                int read = this.ReadDecoded(buffer, 0, Math.Min(buffer.Length, count));
                 if (read <= 0)
                 {
                     break;
@@ -214,8 +214,8 @@ internal sealed partial class Inflate
 
         public void Drain()
         {
-            byte[] array = new byte[1024];
-            while (this.ReadDecoded(array, 0, 1024) > 0)
+            byte[] buffer = new byte[1024];
+            while (this.ReadDecoded(buffer, 0, buffer.Length) > 0)
             {
             }
         }
@@ -275,22 +275,20 @@ internal sealed partial class Inflate
             {
                 throw new InvalidOperationException();
             }
-            int[] order = DeflateTables.CodeLengthOrder;
             int[] codeLengthLengths = new int[19];
             // Code-length code lengths arrive in a fixed permuted order; entries not sent stay
             // zero.
             for (int i = 0; i < codeLengthCount; i++)
             {
-                codeLengthLengths[order[i]] = input.ReadBits(3);
+                codeLengthLengths[DeflateTables.CodeLengthOrder[i]] = input.ReadBits(3);
             }
             CodeLengthEntry[] codeLengthEntries = DeflateTables.CreateEntries(codeLengthLengths);
             HuffmanNode codeLengthTree = DeflateTables.BuildTree(codeLengthEntries);
-            int index = 0;
             // Literal/length and distance lengths are read as one run because repeat codes may
             // cross from one table into the other.
             int[] lengths = ReadCodeLengths(input, codeLengthTree, literalCount + distanceCount);
             literalLengths = new CodeLengthEntry[literalCount];
-            for (; index < literalCount; index++)
+            for (int index = 0; index < literalCount; index++)
             {
                 literalLengths[index].length = lengths[index];
             }
@@ -305,35 +303,35 @@ internal sealed partial class Inflate
 
         private static int[] ReadCodeLengths(BitInput input, HuffmanNode node, int count)
         {
-            int[] array = new int[count];
+            int[] lengths = new int[count];
             for (int i = 0; i < count; i++)
             {
                 int symbol = DecodeSymbol(input, node);
                 if (symbol < 16)
                 {
-                    array[i] = symbol;
+                    lengths[i] = symbol;
                 }
                 else if (symbol == 16)
                 {
                     // Code 16 repeats the previous length 3 to 6 times; the loop's own increment
                     // supplies the final step, hence repeat - 1.
                     int repeat = input.ReadBits(2) + 3;
-                    if (repeat + i > array.Length)
+                    if (repeat + i > lengths.Length)
                     {
                         throw new InvalidOperationException();
                     }
                     for (int j = 0; j < repeat; j++)
                     {
-                        array[i + j] = array[i - 1];
+                        lengths[i + j] = lengths[i - 1];
                     }
                     i += repeat - 1;
                 }
                 else if (symbol == 17)
                 {
                     // Codes 17 (3 to 10) and 18 (11 to 138) emit zero lengths; nothing is written
-                    // because the new array already holds zeros, only the index advances.
+                    // because the new lengths already holds zeros, only the index advances.
                     int zeros = input.ReadBits(3) + 3;
-                    if (zeros + i > array.Length)
+                    if (zeros + i > lengths.Length)
                     {
                         throw new InvalidOperationException();
                     }
@@ -346,14 +344,14 @@ internal sealed partial class Inflate
                         throw new InvalidOperationException();
                     }
                     int zeros = input.ReadBits(7) + 11;
-                    if (zeros + i > array.Length)
+                    if (zeros + i > lengths.Length)
                     {
                         throw new InvalidOperationException();
                     }
                     i += zeros - 1;
                 }
             }
-            return array;
+            return lengths;
         }
     }
 
@@ -374,7 +372,7 @@ internal sealed partial class Inflate
         {
             if (this.bufferEnd != this.bufferStart)
             {
-                this.Position += (long)(this.bufferEnd - this.bufferStart);
+                this.Position += this.bufferEnd - this.bufferStart;
             }
             this.bufferEnd = (this.bufferStart = 0);
             this.bitBuffer = 0u;
@@ -396,7 +394,7 @@ internal sealed partial class Inflate
 
         internal void Write(byte[] data, int offset, int count)
         {
-            this.totalWritten += (long)count;
+            this.totalWritten += count;
             // When a single write is at least the window size only its last windowSize bytes are
             // kept, placed from index 0. With a window of 8 and 20 bytes written, bytes 12..19 are
             // kept and position becomes 0.
@@ -434,23 +432,23 @@ internal sealed partial class Inflate
         /// </summary>
         internal byte[] ReadHistory(int distance, int length)
         {
-            byte[] array = new byte[length];
+            byte[] history = new byte[length];
             if (this.position >= distance)
             {
-                Array.Copy(this.buffer, this.position - distance, array, 0, length);
-                return array;
+                Array.Copy(this.buffer, this.position - distance, history, 0, length);
+                return history;
             }
             // When the copy begins before index 0 it starts wrapped bytes before the end of the
             // ring instead.
             int wrapped = distance - this.position;
             if (wrapped < length)
             {
-                Array.Copy(this.buffer, this.windowSize - wrapped, array, 0, wrapped);
-                Array.Copy(this.buffer, 0, array, wrapped, length - wrapped);
-                return array;
+                Array.Copy(this.buffer, this.windowSize - wrapped, history, 0, wrapped);
+                Array.Copy(this.buffer, 0, history, wrapped, length - wrapped);
+                return history;
             }
-            Array.Copy(this.buffer, this.windowSize - wrapped, array, 0, length);
-            return array;
+            Array.Copy(this.buffer, this.windowSize - wrapped, history, 0, length);
+            return history;
         }
     }
 }

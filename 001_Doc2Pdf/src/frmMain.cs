@@ -116,7 +116,7 @@ namespace Doc2Pdf
                 // document unchanged.
                 storeProps[0].Value = new uno.Any("writer_pdf_Export");
 
-                ((unoidl.com.sun.star.frame.XStorable)oDoc).storeToURL(outputUrl, storeProps);
+                ((XStorable)oDoc).storeToURL(outputUrl, storeProps);
             }
             finally
             {
@@ -164,16 +164,16 @@ namespace Doc2Pdf
             // všechny popisky jsou z http://msdn.microsoft.com/en-us/library/bb221057.aspx
 
             // Zvolený formát konverze - PDF
-            object exportFormat = Word.WdExportFormat.wdExportFormatPDF;
+            WdExportFormat exportFormat = Word.WdExportFormat.wdExportFormatPDF;
 
             // Do not open the new file after exporting.
             bool openAfterExport = false;
 
             // Exports a version of the document optimized for print.
-            object optimizeFor = Word.WdExportOptimizeFor.wdExportOptimizeForPrint;
+            WdExportOptimizeFor optimizeFor = Word.WdExportOptimizeFor.wdExportOptimizeForPrint;
 
             // Specify how pages are exported.
-            object exportRange = Word.WdExportRange.wdExportAllDocument;
+            WdExportRange exportRange = Word.WdExportRange.wdExportAllDocument;
 
             // Specify the starting and ending page numbers (used only with wdExportFromTo).
             int from = 0;
@@ -181,14 +181,14 @@ namespace Doc2Pdf
             int to = 0;
 
             // Specify how content is exported.
-            object wdExportItemValue = Word.WdExportItem.wdExportDocumentContent;
+            WdExportItem wdExportItemValue = Word.WdExportItem.wdExportDocumentContent;
 
             bool includeDocProps = true;
             bool keepIRM = true;
 
             // Specify how bookmarks are handled when ExportFormat is wdExportFormatPDF. 
             // Word bookmark names are preserved.
-            object wdExportCreateBookmarksValue = Word.WdExportCreateBookmarks.wdExportCreateWordBookmarks;
+            WdExportCreateBookmarks wdExportCreateBookmarksValue = Word.WdExportCreateBookmarks.wdExportCreateWordBookmarks;
 
             bool docStructureTags=true;
             bool bitmapMissingFonts =true;
@@ -208,16 +208,16 @@ namespace Doc2Pdf
                 {
                     // https://msdn.microsoft.com/en-us/library/bb255871.aspx
                     document.ExportAsFixedFormat(pdfFile,
-                        (WdExportFormat)exportFormat,
+                        exportFormat,
                         openAfterExport,
-                        (WdExportOptimizeFor)optimizeFor,
-                        (WdExportRange)exportRange,
+                        optimizeFor,
+                        exportRange,
                         from,
                         to,
-                        (WdExportItem)wdExportItemValue,
+                        wdExportItemValue,
                         includeDocProps,
                         keepIRM,
-                        (WdExportCreateBookmarks)wdExportCreateBookmarksValue,
+                        wdExportCreateBookmarksValue,
                         docStructureTags,
                         bitmapMissingFonts,
                         useISO19005_1,
